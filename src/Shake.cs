@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class Shake : MonoBehaviour {
+
+    private Vector3 startPos;
+
+    public float range;
+
+    /// <summary>
+    /// Jitter shrinks by 0.1 each frame, so range 10 settles in 100 frames.
+    /// </summary>
+    void Update() {
+        // startPos is never assigned here, so the shake centres on the zero vector.
+        transform.position = startPos + new Vector3(Random.Range(-range, range), Random.Range(-range, range), 0f);
+        range -= 0.1f;
+        // Clamped at zero so Random.Range never gets a reversed range.
+        range = Mathf.Clamp(range, 0f, float.PositiveInfinity);
+    }
+}
