@@ -143,7 +143,7 @@ public class Hero : MonoBehaviour
 	{
 		Monster monster = GameObject.Find ("Monster").GetComponent<Monster> ();
 		monster.BroadcastMessage ("StopGun", SendMessageOptions.DontRequireReceiver);
-		monster.StopCoroutine ("Sequence");
+		monster.StopAllCoroutines ();
 		// Each bullet's Stop pools and deactivates it, halting everything still on screen.
 		foreach (Transform bulletTransform in GameManager.Instance.bulletParent.transform) {
 			bulletTransform.GetComponent<Bullet>().Stop();

@@ -6,11 +6,15 @@ public class Shake : MonoBehaviour {
 
     public float range;
 
+    void Start() {
+        startPos = transform.position;
+    }
+
     /// <summary>
     /// Jitter shrinks by 0.1 each frame, so range 10 settles in 100 frames.
     /// </summary>
     void Update() {
-        // startPos is never assigned here, so the shake centres on the zero vector.
+        // The shake centres on the camera's starting position.
         transform.position = startPos + new Vector3(Random.Range(-range, range), Random.Range(-range, range), 0f);
         range -= 0.1f;
         // Clamped at zero so Random.Range never gets a reversed range.
