@@ -68,7 +68,7 @@ public static class Program
     {
         GameManager manager = GameManager.Instance;
         List<string> lines = new List<string>();
-        string shown = manager.splashScreen.gameObject.activeSelf ? "splash screen (enter to start)"
+        string shown = manager.splashScreen.gameObject.activeSelf ? (manager.screenDark.color.a > 0f ? "splash screen, fading in" : "splash screen (enter to start)")
             : manager.screenTutorial.gameObject.activeSelf ? "tutorial (enter to play)" : "play";
         lines.Add(string.Format("time {0:0.00}s  {1}  black {2:0.00}  flash {3:0.00}", PlayerLoop.time, shown, Mathf.Clamp01(manager.screenDark.color.a), Mathf.Clamp01(manager.screenFlash.color.a)));
 
@@ -101,7 +101,7 @@ public static class Program
         return string.Join(Environment.NewLine, lines);
     }
 
-    private static string Hearts(Sprite on, params Image[] hearts)
+    public static string Hearts(Sprite on, params Image[] hearts)
     {
         return new string(hearts.Select(h => h.sprite == on ? '#' : '-').ToArray());
     }
