@@ -9,8 +9,8 @@ namespace UnityEngine
 {
     public static class PlayerLoop
     {
-        public const double FrameTime = 1.0 / 60.0;
-        public const double FixedTime = 0.02;
+        private const double FrameTime = 1.0 / 60.0;
+        private const double FixedTime = 0.02;
         private const double Epsilon = 1e-6;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -24,10 +24,10 @@ namespace UnityEngine
         private static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private static double fixedTime;
+        private static int frameCount;
 
-        // Game time in seconds and frames run.
+        // Game time in seconds.
         public static double time { get; private set; }
-        public static int frameCount { get; private set; }
 
         public static void AddScene(int index, Action build)
         {
