@@ -56,19 +56,7 @@ static class Game
         }
     }
 
-    public static List<Bullet> Bullets
-    {
-        get
-        {
-            List<Bullet> active = new List<Bullet>();
-            foreach (Transform bullet in GameObject.Find("Bullets").transform) {
-                if (bullet.gameObject.activeSelf) {
-                    active.Add(bullet.GetComponent<Bullet>());
-                }
-            }
-            return active;
-        }
-    }
+    public static List<Bullet> Bullets { get { return Program.Bullets(); } }
 
     // Types the rest of the exorcism shown, a frame a letter, spaces included, and gives the game the
     // frames that it takes to skip the last space and hurt the monster.

@@ -88,17 +88,25 @@ public static class Program
             lines.Add(string.Format("word over the hero \"{0}\"  typed \"{1}\"", exorcism.wordObject.text, exorcism.wordCompleteObject.text));
         }
 
-        int bullets = 0;
-        foreach (Transform bullet in GameObject.Find("Bullets").transform) {
-            bullets += bullet.gameObject.activeSelf ? 1 : 0;
-        }
-        lines.Add("bullets " + bullets);
+        lines.Add("bullets " + Bullets().Count);
 
         float girl = GameObject.Find("Girl").transform.FindChild("Sprite").GetComponent<SpriteRenderer>().color.a;
         if (girl > 0f) {
             lines.Add(string.Format("the girl appears, alpha {0:0.00}", girl));
         }
         return string.Join(Environment.NewLine, lines);
+    }
+
+    // The bullets in flight: the active ones under "Bullets".
+    public static List<Bullet> Bullets()
+    {
+        List<Bullet> active = new List<Bullet>();
+        foreach (Transform bullet in GameObject.Find("Bullets").transform) {
+            if (bullet.gameObject.activeSelf) {
+                active.Add(bullet.GetComponent<Bullet>());
+            }
+        }
+        return active;
     }
 
     public static string Hearts(Sprite on, params Image[] hearts)

@@ -15,9 +15,7 @@ public static class Scene
 
     public static void Build()
     {
-        GameObject camera = Make("Main Camera", null, 0f, 0f);
-        camera.transform.localPosition = new Vector3(0f, 0f, -10f);
-        camera.AddComponent<Shake>();
+        Make("Main Camera", null, 0f, 0f, -10f).AddComponent<Shake>();
         Make("Bullets", null, 0f, 0f);
 
         // Prefabs wait under an inactive holder until Instantiate clones them.
@@ -76,8 +74,7 @@ public static class Scene
         hero.particleDead = blood;
 
         // The book starts in the hero's hand, its shadow off.
-        GameObject bookObject = Make("Book", player, 11f, 12f);
-        bookObject.transform.localPosition = new Vector3(11f, 12f, 1f);
+        GameObject bookObject = Make("Book", player, 11f, 12f, 1f);
         SpriteRenderer bookShadow = bookObject.AddComponent<SpriteRenderer>();
         bookShadow.sprite = Blank("book shadow", 8, 3);
         bookShadow.enabled = false;
@@ -146,13 +143,13 @@ public static class Scene
         girl.sfxMagic = Clip("sfxMagic");
     }
 
-    private static GameObject Make(string name, GameObject parent, float x, float y)
+    private static GameObject Make(string name, GameObject parent, float x, float y, float z = 0f)
     {
         GameObject made = new GameObject(name);
         if (parent != null) {
             made.transform.SetParent(parent.transform);
         }
-        made.transform.localPosition = new Vector3(x, y, 0f);
+        made.transform.localPosition = new Vector3(x, y, z);
         return made;
     }
 
