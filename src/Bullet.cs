@@ -57,6 +57,11 @@ public class Bullet : MonoBehaviour
 
 	public void Stop ()
 	{
+		// A stopped bullet is already inactive and in the pool, so stopping it again leaves it
+		// there once.
+		if (!this.gameObject.activeSelf) {
+			return;
+		}
 		spd = 0;
 		acc = 0;
 		crv = 0;

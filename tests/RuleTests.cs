@@ -41,7 +41,10 @@ public class RuleTests
         // A bullet stops itself after 5 s, into the pool.
         Game.Play("wait 241");
         Assert.False(bullet.gameObject.activeSelf);
-        Assert.Contains(bullet, manager.bulletPool.Cast<Bullet>());
+        Assert.Same(bullet, Assert.Single(manager.bulletPool.Cast<Bullet>()));
+        // Stopped again, as a hit stops every child of Bullets, it still stands in the pool once.
+        bullet.Stop();
+        Assert.Same(bullet, Assert.Single(manager.bulletPool.Cast<Bullet>()));
 
         manager.FireBullet(new Vector3(20f, 0f, 0f), manager.bulletRoundBig, false, 1f, 90f, 0f, 0f, 0f, 0f);
         Assert.Same(bullet, Game.Bullets.Single());
