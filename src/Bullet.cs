@@ -53,6 +53,8 @@ public class Bullet : MonoBehaviour
 		this.transform.position = new Vector3 (this.transform.position.x, this.transform.position.y, 90f);
 		
 		rnd.gameObject.transform.position = new Vector3 (rnd.gameObject.transform.position.x, rnd.gameObject.transform.position.y, this.transform.position.y / 10f);
+		
+		CheckBounce ();
 	}
 
 	public void Stop ()

@@ -173,7 +173,7 @@ public class Hero : MonoBehaviour
 		Invoke ("PlayScream", 0.3f);
 		StartCoroutine ("FadeOut");			
 		// Waits for the manager's flash while FadeOut runs alongside it.
-		yield return GameManager.Instance.StartCoroutine ("ScreenFlash");
+		yield return GameManager.Instance.StartCoroutine ("DoScreenFlash");
 		GameObject.Find ("Main Camera").GetComponent<Shake> ().range = 15f;
 		
 		// Stretches vertically by 0.05 per step, about 180 steps from scale 1 to 10, as the sprite

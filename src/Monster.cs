@@ -171,7 +171,7 @@ public class Monster : MonoBehaviour
             audioFlash.clip = sfx_flash_1;
             audioFlash.Play();
             // Waits until the flash coroutine on GameManager finishes before shaking.
-            yield return GameManager.Instance.StartCoroutine("ScreenFlash");
+            yield return GameManager.Instance.StartCoroutine("DoScreenFlash");
 
             GameObject.Find("Main Camera").GetComponent<Shake>().range = 10f;
             yield return new WaitForSeconds(0.5f);
@@ -205,7 +205,7 @@ public class Monster : MonoBehaviour
 
             yield return new WaitForSeconds(0.6f);
 
-            // Control comes back only after about 3.3 s of hit animation.
+            // Control comes back only after about 5 s of hit animation, the flash included.
             exorcism.canWrite = true;
             hero.canMove = true;
 
@@ -225,7 +225,7 @@ public class Monster : MonoBehaviour
         } else {
             audioFlash.clip = sfx_flash_1;
             audioFlash.Play();
-            yield return GameManager.Instance.StartCoroutine("ScreenFlash");
+            yield return GameManager.Instance.StartCoroutine("DoScreenFlash");
 
             GameObject.Find("Main Camera").GetComponent<Shake>().range = 5f;
             GameManager.Instance.audioMusic.Stop();
@@ -240,7 +240,7 @@ public class Monster : MonoBehaviour
 
             audioFlash.clip = sfx_flash_2;
             audioFlash.Play();
-            yield return GameManager.Instance.StartCoroutine("ScreenFlash");
+            yield return GameManager.Instance.StartCoroutine("DoScreenFlash");
 
             GameObject.Find("Main Camera").GetComponent<Shake>().range = 10f;
             yield return new WaitForSeconds(1.5f);
@@ -248,7 +248,7 @@ public class Monster : MonoBehaviour
 
             audioFlash.clip = sfx_flash_3;
             audioFlash.Play();
-            yield return GameManager.Instance.StartCoroutine("ScreenFlash");
+            yield return GameManager.Instance.StartCoroutine("DoScreenFlash");
 
             GameObject.Find("Main Camera").GetComponent<Shake>().range = 20f;
             // Invoke outlives the coroutine's remaining waits, so debris plays 1.5 s later

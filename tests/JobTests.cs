@@ -94,12 +94,16 @@ public class JobTests
         Assert.False(Game.Exorcism.canWrite);
         Assert.False(Game.Hero.canMove);
 
+        // The shake waits for the flash to fade.
         Game.Play("wait 60");
         Transform camera = GameObject.Find("Main Camera").transform;
-        Assert.NotEqual(new Vector3(0f, 0f, -10f), camera.position);
+        Assert.True(GameManager.Instance.screenFlash.color.a > 0f);
+        Assert.Equal(new Vector3(0f, 0f, -10f), camera.position);
+        Game.Until(() => !camera.position.Equals(new Vector3(0f, 0f, -10f)), 60);
+        Assert.True(GameManager.Instance.screenFlash.color.a <= 0f);
         Game.Play("wait 60");
         Assert.Empty(Game.Bullets);
-        Game.Until(() => Game.Exorcism.canWrite, 120);
+        Game.Until(() => Game.Exorcism.canWrite, 180);
         Assert.True(Game.Hero.canMove);
         // The shake has settled back where the camera stands.
         Assert.Equal(new Vector3(0f, 0f, -10f), camera.position);
@@ -117,9 +121,9 @@ public class JobTests
         Game.Load();
         Game.ToPlay();
         Game.TypeExorcism();
-        Game.Until(() => Game.Exorcism.canWrite, 300);
+        Game.Until(() => Game.Exorcism.canWrite, 400);
         Game.TypeExorcism();
-        Game.Until(() => Game.Exorcism.canWrite, 300);
+        Game.Until(() => Game.Exorcism.canWrite, 400);
         Assert.Equal(15, Game.Exorcism.exoObject.fontSize);
         Game.TypeExorcism();
         Assert.Equal("---", Game.MonsterHearts);
@@ -176,6 +180,9 @@ public class JobTests
             Assert.Empty(Game.Bullets);
             Game.Play("wait 60");
         }
+        // The hero stretches away once the flash has faded.
+        Game.Until(() => Game.Player.transform.localScale.y > 1f, 120);
+        Assert.True(GameManager.Instance.screenFlash.color.a <= 0f);
 
         Game.Until(() => GameManager.Instance.splashScreen.gameObject.activeSelf, 600);
         Assert.Equal("###", Game.HeroHearts);
@@ -201,7 +208,7 @@ public class JobTests
         Fires<GUN_Target_Wave_Mirror>(60, 1.3f, 1.3f, 50f);
         Fires<GUN_Target_Wave_Single>(30, 1.3f, 1.3f, 50f);
 
-        Game.Load();
+        LoadWithFarBounds();
         Game.Play("wait 1");
         Game.Monster.AddComponent<GUN_Cross_Spin>();
         Game.Play("wait 30");
@@ -211,11 +218,19 @@ public class JobTests
         Assert.Equal(8, Game.Bullets.Count);
     }
 
+    // Far bounds keep every bullet in flight, so a count is all that a pattern has fired.
+    private static void LoadWithFarBounds()
+    {
+        Game.Load();
+        GameManager.Instance.maxLeft = GameManager.Instance.maxDown = -1000f;
+        GameManager.Instance.maxRight = GameManager.Instance.maxUp = 1000f;
+    }
+
     // Adds the pattern to the monster and checks each bullet when first seen: the speed it leaves
     // with and, for aimed ones (spread above 0), its heading off the line to the hero; then the count.
     private static void Fires<T>(int count, float minSpeed, float maxSpeed, float spread) where T : Component
     {
-        Game.Load();
+        LoadWithFarBounds();
         // The monster holds still, so the line to the hero stays the one each pattern aimed at.
         Game.Monster.GetComponent<Monster>().speedMove = new Vector2(0f, 0f);
         Game.Play("wait 3");

@@ -33,12 +33,12 @@ public class RuleTests
     {
         Game.Load();
         GameManager manager = GameManager.Instance;
-        manager.FireBullet(new Vector3(0f, 0f, 0f), manager.bulletStar, false, 1f, 0f, 0f, 0f, 0f, 0f);
+        manager.FireBullet(new Vector3(0f, -90f, 0f), manager.bulletStar, false, 0.25f, 0f, 0f, 0f, 0f, 0f);
         Bullet bullet = Game.Bullets.Single();
         Game.Play("wait 60");
-        Assert.Equal(new Vector3(0f, 60f, 90f), bullet.transform.position);
+        Assert.Equal(new Vector3(0f, -75f, 90f), bullet.transform.position);
 
-        // A bullet stops itself after 5 s, into the pool.
+        // A bullet that stays in the play area stops itself after 5 s, into the pool.
         Game.Play("wait 241");
         Assert.False(bullet.gameObject.activeSelf);
         Assert.Same(bullet, Assert.Single(manager.bulletPool.Cast<Bullet>()));
@@ -54,6 +54,10 @@ public class RuleTests
         // unit over.
         Game.Play("wait 60");
         Assert.Equal(new Vector3(80.5f, 0.5f, 90f), bullet.transform.position);
+        // One that flies past the play area's right edge, at 126, stops there.
+        Game.Play("wait 50");
+        Assert.False(bullet.gameObject.activeSelf);
+        Assert.Same(bullet, Assert.Single(manager.bulletPool.Cast<Bullet>()));
     }
 
     [Fact]
