@@ -13,7 +13,7 @@ public class GUN_Cross_Spin : MonoBehaviour {
     /// </summary>
     IEnumerator FireGun() {
         for(int i = 0; i < 12; i++) {
-            float angle = (float)i * 7.5f;
+            float angle = i * 7.5f;
             GameManager.Instance.FireBullet(transform.position, GameManager.Instance.bulletStar, false, 1.3f, angle, 0f, 0f, 0f, 0f);
             GameManager.Instance.FireBullet(transform.position, GameManager.Instance.bulletStar, false, 1.3f, angle + 90f, 0f, 0f, 0f, 0f);
             GameManager.Instance.FireBullet(transform.position, GameManager.Instance.bulletStar, false, 1.3f, angle + 180f, 0f, 0f, 0f, 0f);

@@ -111,7 +111,7 @@ public class Monster : MonoBehaviour
         // X and Y use separate angles and speeds, so unequal speeds trace a Lissajous path rather
         // than a circle.
         Vector2 pos = new Vector2(Mathf.Cos(angleMoveX * Mathf.Deg2Rad) * amplitudeMove.x, Mathf.Sin(angleMoveY * Mathf.Deg2Rad) * amplitudeMove.y);
-        transform.position = new Vector3((float)Mathf.RoundToInt(pos.x + offsetMove.x), (float)Mathf.RoundToInt(pos.y + offsetMove.y), 0f);
+        transform.position = new Vector3(Mathf.RoundToInt(pos.x + offsetMove.x), Mathf.RoundToInt(pos.y + offsetMove.y), 0f);
         // The rounded position is set first, then Z is forced to 90 while X and Y are kept.
         transform.position = new Vector3(transform.position.x, transform.position.y, 90f);
         // Z from Y makes sprites lower on screen draw in front; at y = 50, z = 5.
