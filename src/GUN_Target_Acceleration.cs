@@ -21,7 +21,7 @@ public class GUN_Target_Acceleration : MonoBehaviour
         {
 
             angle = GameManager.Instance.AngleBetween(tgt.transform.position, transform.position);
-            // Starts at speed 0 and relies on the 0.04 parameter to build speed.
+            // Starts at speed 0 and gains 0.04 per tick from the acceleration.
             GameManager.Instance.FireBullet(transform.position, GameManager.Instance.bulletRoundBig, false, 0f, angle, 0f, 0.04f, 0f, 0f);
 
             yield return new WaitForSeconds(.2f);

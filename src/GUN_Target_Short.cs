@@ -22,7 +22,8 @@ public class GUN_Target_Short : MonoBehaviour
         {
 
             angle = GameManager.Instance.AngleBetween(tgt.transform.position, transform.position);
-            // The only pattern that passes true for this flag, with the fastest speed of 2.
+            // The only pattern that fires directional bullets, turned to their heading, and the one
+            // with the fastest start, speed 2.
             GameManager.Instance.FireBullet(transform.position, GameManager.Instance.bulletLinear, true, 2F, angle, 0f, 0f, 0f, 0f);
 
             yield return new WaitForSeconds(0.15f);

@@ -12,7 +12,8 @@ public class GUN_Target_Sinusoid : MonoBehaviour {
     }
 	
     /// <summary>
-    /// Ten aimed shots 0.3 s apart; both 10 values are passed to FireBullet.
+    /// Ten aimed shots 0.3 s apart; each bullet swings 10 units to either side of its path, 10
+    /// degrees of the swing per tick.
     /// </summary>
     IEnumerator FireGun() {
         for(int i = 0; i < 10; i++) {
